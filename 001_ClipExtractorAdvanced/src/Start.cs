@@ -568,8 +568,8 @@ namespace ClipExtractorAdvanced
 
         private void StartPicture_Click(object sender, EventArgs e)
         {
-            // The folder comes from currentPath, not from the text box. It changes only through
-            // the Browse dialog or SetFilePathInTextBox.
+            // The folder typed into the text box is the one used, and the one saved.
+            currentPath = textBoxFolder.Text;
             string filePath = currentPath;
             Format format = GetSelectedFormat();
 

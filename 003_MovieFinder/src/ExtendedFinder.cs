@@ -91,6 +91,11 @@ namespace MovieFinder
                 Movie movie = new Movie();
                 movie = FindMovie(url, pageContent, solution);
 
+                // Redirects call FindByUrl again from inside GetWithinSolution. The inner call
+                // raises the event and sets the flag, so the outer call stops here, before the
+                // online lookup, and does not replace the result.
+                if (alreadyFound) return;
+
                 // Falls back to the online lookup when the recipe gives no movie or an empty
                 // address. The lookup asks for high definition only when the preference is set.
                 if (movie == null || string.IsNullOrEmpty(movie.MovieUrl))
@@ -100,12 +105,6 @@ namespace MovieFinder
                     if (movie == null || string.IsNullOrEmpty(movie.MovieUrl))
                         throw new MovieNotFoundException();
                 }
-
-                // Redirects call FindByUrl again from inside GetWithinSolution. The inner call
-                // raises the event and sets the flag, so the outer call stops here and does not
-                // replace the result. The outer call still reaches this point only after its own
-                // empty address has gone through the online lookup.
-                if (alreadyFound) return;
 
                 result = movie;
                 // The flag is set only when a handler is attached. Without subscribers, a later
@@ -242,7 +241,7 @@ namespace MovieFinder
         {
             List<string> urlsList = new List<string>();
             //Ищем FLV
-            Regex flvRegex = new Regex("http://.+\\.flv", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            Regex flvRegex = new Regex("http://[^\"'\\s<>]+?\\.flv", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             // Duplicates are skipped by a linear scan, so the list keeps the first-seen order.
             for (Match flvMatch = flvRegex.Match(pageContent); flvMatch.Success; flvMatch = flvMatch.NextMatch())
             {
@@ -596,9 +595,11 @@ namespace MovieFinder
                 }
 
                 Stream clipWebStream = clipWebRequest.GetResponse().GetResponseStream();
-                StreamReader clipWebStreamReader = new StreamReader(clipWebStream);
-
-                return clipWebStreamReader.ReadToEnd();
+                // Closing the reader hands the connection back for the next request.
+                using (StreamReader clipWebStreamReader = new StreamReader(clipWebStream))
+                {
+                    return clipWebStreamReader.ReadToEnd();
+                }
             }
             catch (Exception ex)
             {

@@ -28,7 +28,7 @@ namespace MovieFinder.ExtendedSolutions
             {
                 // The alternatives accept srv, prt and id in differing orders; only the first
                 // match is used.
-                Regex r = new Regex("srv=pub.tvigle.ru&prt=.+?&id=\\d+|prt=.+?&id=\\d+?&srv=pub.tvigle.ru|id=\\d+?&prt=.+?&srv=pub.tvigle.ru|srv=pub.tvigle.ru&id=\\d+?&prt=.+");
+                Regex r = new Regex("srv=pub.tvigle.ru&prt=.+?&id=\\d+|prt=.+?&id=\\d+?&srv=pub.tvigle.ru|id=\\d+?&prt=.+?&srv=pub.tvigle.ru|srv=pub.tvigle.ru&id=\\d+?&prt=[^\"'&\\s]+");
                 Match match = r.Match(pageContent);
                 if (!match.Success)
                     return null;

@@ -21,6 +21,7 @@ namespace MovieFinder.ExtendedSolutions
                 HttpWebRequest initReguest = (HttpWebRequest)WebRequest.Create(YouTubeTools.GetQueryUrl(ytMovie) + "&fmt=" + format);
                 initReguest.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
                 HttpWebResponse res = (HttpWebResponse)initReguest.GetResponse();
+                res.Close();
 
                 return true;
             }
@@ -187,6 +188,7 @@ namespace MovieFinder.ExtendedSolutions
             
             StreamReader movieReader = new StreamReader(movieWebRequest.GetResponse().GetResponseStream());
             string getVideoInfo = movieReader.ReadToEnd();
+            movieReader.Close();
             
             if (String.IsNullOrEmpty(getVideoInfo))
                 return null;
