@@ -5,15 +5,17 @@ An HTTP proxy: a GET of http://HOST/PATH?QUERY answers the file ROOT/HOST/PATH?Q
 ROOT/HOST/PATH, and 404 when there is none. A SOAP POST of GetServerMovie or GetServerMovieHQ
 (the online finder service) loads the asked page the same way and answers with the first http
 address of a .flv in it (GetServerMovieHQ: of an .mp4 first, else of a .flv) and the page's
-title, or with an empty result when the page has none.
+title, or with an empty result when the page has none. A CONNECT to HOST:443 is answered over
+TLS, with a certificate made at start that clients must be told to accept, from the same files.
 
     python3 stubs/sites.py PORT ROOT
 """
-import html, os, re, sys
+import html, os, re, ssl, subprocess, sys, tempfile
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import urlsplit
 
 ROOT = "."
+TLS = None
 
 
 def load(url):
@@ -47,8 +49,17 @@ class Handler(BaseHTTPRequestHandler):
         self.end_headers()
         self.wfile.write(body)
 
+    def do_CONNECT(self):
+        self.send_response(200)
+        self.end_headers()
+        self.connection = TLS.wrap_socket(self.connection, server_side=True)
+        self.rfile = self.connection.makefile("rb")
+        self.wfile = self.connection.makefile("wb", 0)
+        self.site = "https://" + self.path.split(":")[0]
+        self.handle_one_request()
+
     def do_GET(self):
-        body = load(self.path)
+        body = load(getattr(self, "site", "") + self.path)
         if body is None:
             self.answer(404, b"not found", "text/plain")
         else:
@@ -77,4 +88,10 @@ class Handler(BaseHTTPRequestHandler):
 
 if __name__ == "__main__":
     ROOT = sys.argv[2]
+    folder = tempfile.mkdtemp()
+    cert, key = os.path.join(folder, "cert.pem"), os.path.join(folder, "key.pem")
+    subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-subj", "/CN=stub",
+                    "-days", "1", "-keyout", key, "-out", cert], check=True, capture_output=True)
+    TLS = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
+    TLS.load_cert_chain(cert, key)
     ThreadingHTTPServer(("127.0.0.1", int(sys.argv[1])), Handler).serve_forever()

@@ -54,6 +54,22 @@ namespace Tests
         }
 
         [Test]
+        public void SecureAddressIsFetchedAsItIs()
+        {
+            sites.Put("https://www.youtube.com/watch?v=abc", YouTubePage);
+            // The stand-in's certificate is made at its start.
+            System.Net.ServicePointManager.ServerCertificateValidationCallback = delegate { return true; };
+            try
+            {
+                Assert.AreEqual("http://v.example/34.flv", Found("https://www.youtube.com/watch?v=abc").MovieUrl);
+            }
+            finally
+            {
+                System.Net.ServicePointManager.ServerCertificateValidationCallback = null;
+            }
+        }
+
+        [Test]
         public void YouTubePageWithoutAMapAsksForTheVideoInfo()
         {
             sites.Put("http://www.youtube.com/watch?v=info1", "<html></html>");
@@ -131,8 +147,11 @@ namespace Tests
         [Test]
         public void GetYoutubeMovieAsksWhetherTheMp4IsPresent()
         {
-            sites.Put("http://www.youtube.com/get_video?video_id=abc&t=tok&fmt=18", "mp4");
+            sites.Put("http://www.youtube.com/get_video?video_id=abc&t=tok&fmt=18", new byte[1 << 20]);
 
+            // Each check hands its connection back, or the third waits for one until it times out.
+            for (int i = 0; i < 2; i++)
+                new YouTubeSolution().GetYoutubeMovie("http://www.youtube.com/watch?v=abc", YouTubePage);
             YoutubeMovie present = new YouTubeSolution().GetYoutubeMovie("http://www.youtube.com/watch?v=abc", YouTubePage);
             YoutubeMovie absent = new YouTubeSolution().GetYoutubeMovie("http://www.youtube.com/watch?v=abc", YouTubePage.Replace("t=tok", "t=other"));
 

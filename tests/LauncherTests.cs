@@ -7,8 +7,9 @@ namespace Tests
 {
     public class LauncherTests
     {
-        [Test]
-        public void StartsTheProgramBesideItWithTheArguments()
+        [TestCase("one two", "one|two")]
+        [TestCase("\"/tmp/My Movies/clip.flv\" two", "/tmp/My Movies/clip.flv|two")]
+        public void StartsTheProgramBesideItWithTheArguments(string arguments, string received)
         {
             string folder = TestContext.CurrentContext.TestDirectory;
             string output = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -16,14 +17,14 @@ namespace Tests
             Process.Start("chmod", "+x " + Path.Combine(folder, "write-args.sh")).WaitForExit();
 
             // As the README starts it: from "/", where the folder it computes is right.
-            ProcessStartInfo startInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(folder, "Launcher.exe") + "\" write-args.sh one two");
+            ProcessStartInfo startInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(folder, "Launcher.exe") + "\" write-args.sh " + arguments);
             startInfo.WorkingDirectory = "/";
             startInfo.UseShellExecute = false;
             Process.Start(startInfo).WaitForExit();
 
             for (int i = 0; i < 50 && !(File.Exists(output) && File.ReadAllText(output).EndsWith("\n")); i++)
                 System.Threading.Thread.Sleep(100);
-            Assert.AreEqual("one|two", File.ReadAllText(output).Trim());
+            Assert.AreEqual(received, File.ReadAllText(output).Trim());
         }
     }
 }

@@ -81,6 +81,7 @@ namespace Tests
             Assert.AreEqual("Meta clip", metacafe.Name);
             Assert.AreEqual("http://media.spike.com/12.flv?a=1&b=2", spike.MovieUrl);
             Assert.AreEqual("Spike - clip", spike.Name);
+            Assert.AreEqual("A 'quoted' clip - site", Find("http://www.metacafe.com/watch/124/clip/", "<title>A \"quoted\" clip | site</title><embed src=\"http://v.mccont.com/ItemFiles/124.flv\">", true).Name);
         }
 
         [TestCase(true, "http://v.example/18.mp4")]

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 
 namespace Launcher
 {
@@ -17,7 +18,9 @@ namespace Launcher
             {
                 String arg = args[i];
 
-                argsAsString += arg;                
+                // Quoted, with quotes and the backslashes before them escaped, so that each
+                // argument arrives whole.
+                argsAsString += '"' + Regex.Replace(Regex.Replace(arg, "(\\\\*)\"", "$1$1\\\""), "(\\\\+)$", "$1$1") + '"';
                 argsAsString += ' ';
             }
 

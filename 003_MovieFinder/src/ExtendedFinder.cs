@@ -61,7 +61,7 @@ namespace MovieFinder
         /// </summary>
         public void FindByUrl(string url)
         {
-            if (!url.ToLower().StartsWith("http://"))
+            if (!url.ToLower().StartsWith("http://") && !url.ToLower().StartsWith("https://"))
             {
                 url = "http://" + url;
             }
@@ -285,8 +285,10 @@ namespace MovieFinder
             chooseForm.Controls.Add(okButton);
             
             chooseForm.ShowDialog();
+            Movie chosen = chooseForm.Tag as Movie;
+            chooseForm.Dispose();
 
-            return chooseForm.Tag as Movie;
+            return chosen;
         }
 
         private Movie GetWithinSolution(SiteSolution solution, string url, string pageContent)
@@ -379,14 +381,18 @@ namespace MovieFinder
 
         private string RemoveWrongFilenameSymbols(string sourceString)
         {
-            // Colons become " -" and dots become commas, so the name can be used as a file name
-            // without adding a dot.
+            // Colons become " -", dots commas, quotes apostrophes and pipes "-", so the name can
+            // be used as a file name without adding a dot.
             sourceString = sourceString.Replace(":", " -");
             sourceString = sourceString.Replace("/", "");
             sourceString = sourceString.Replace("\\", "");
             sourceString = sourceString.Replace(".", ",");
             sourceString = sourceString.Replace("*", "");
             sourceString = sourceString.Replace("?", "");
+            sourceString = sourceString.Replace("\"", "'");
+            sourceString = sourceString.Replace("|", "-");
+            sourceString = sourceString.Replace("<", "");
+            sourceString = sourceString.Replace(">", "");
 
             return sourceString;
         }

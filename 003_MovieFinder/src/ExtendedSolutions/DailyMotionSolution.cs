@@ -51,9 +51,8 @@ namespace MovieFinder.ExtendedSolutions
                     HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse();
 
                     XmlDocument doc = new XmlDocument();
-                    StreamReader reader = new StreamReader(httpResponse.GetResponseStream());
-                    doc.LoadXml(reader.ReadToEnd());
-                    reader.Close();
+                    using (StreamReader reader = new StreamReader(httpResponse.GetResponseStream()))
+                        doc.LoadXml(reader.ReadToEnd());
 
                     // Only the first video element is read; a missing element or attribute throws,
                     // and the catch returns null.

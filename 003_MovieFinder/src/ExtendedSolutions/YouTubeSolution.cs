@@ -202,6 +202,7 @@ namespace MovieFinder.ExtendedSolutions
             
             StreamReader movieReader = new StreamReader(movieWebRequest.GetResponse().GetResponseStream());
             string content = movieReader.ReadToEnd();
+            movieReader.Close();
             if (String.IsNullOrEmpty(content))
                 return null;
             return content;
