@@ -18,9 +18,9 @@ namespace MovieFinder.ExtendedSolutions
             {
                 // Any failure, including an error status, counts as "format not available".
                 // Success is judged only by getting a response, and the body is never read.
-                HttpWebRequest initReguest = (HttpWebRequest)WebRequest.Create(YouTubeTools.GetQueryUrl(ytMovie) + "&fmt=" + format);
-                initReguest.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
-                HttpWebResponse res = (HttpWebResponse)initReguest.GetResponse();
+                HttpWebRequest initRequest = (HttpWebRequest)WebRequest.Create(YouTubeTools.GetQueryUrl(ytMovie) + "&fmt=" + format);
+                initRequest.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
+                HttpWebResponse res = (HttpWebResponse)initRequest.GetResponse();
                 res.Close();
 
                 return true;
@@ -39,7 +39,7 @@ namespace MovieFinder.ExtendedSolutions
             string videoId = GetSwfVarValue("video_id", pageContent);
 
             string token = GetSwfVarValue("t", pageContent);
-            string dlUrl = null;
+            string infoTitle = null;
 
             // If the page has neither the map nor the id, the id is taken from the address, up to
             // the first "&" or the end.
@@ -60,11 +60,11 @@ namespace MovieFinder.ExtendedSolutions
                     }
                     // The info title is form-encoded, so "+" is turned into a space before the
                     // percent-decoding.
-                    dlUrl = GetInfoVarValue("title", videoInfo, false);
-                    if (!String.IsNullOrEmpty(dlUrl))
+                    infoTitle = GetInfoVarValue("title", videoInfo, false);
+                    if (!String.IsNullOrEmpty(infoTitle))
                     {
-                        dlUrl = dlUrl.Replace("+", " ");
-                        dlUrl = Uri.UnescapeDataString(dlUrl);
+                        infoTitle = infoTitle.Replace("+", " ");
+                        infoTitle = Uri.UnescapeDataString(infoTitle);
                     }
                 }
             }
@@ -78,9 +78,9 @@ namespace MovieFinder.ExtendedSolutions
             ytMovie.Title = ExtendedFinder.GetRegExResult("<meta name=\"title\" content=\"(.*?)\">", pageContent, true);
             if (String.IsNullOrEmpty(ytMovie.Title))
             {
-                if (!String.IsNullOrEmpty(dlUrl))
+                if (!String.IsNullOrEmpty(infoTitle))
                 {
-                    ytMovie.Title = dlUrl;
+                    ytMovie.Title = infoTitle;
                 }
                 else
                 {
@@ -187,12 +187,12 @@ namespace MovieFinder.ExtendedSolutions
             movieWebRequest.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             
             StreamReader movieReader = new StreamReader(movieWebRequest.GetResponse().GetResponseStream());
-            string getVideoInfo = movieReader.ReadToEnd();
+            string videoInfo = movieReader.ReadToEnd();
             movieReader.Close();
             
-            if (String.IsNullOrEmpty(getVideoInfo))
+            if (String.IsNullOrEmpty(videoInfo))
                 return null;
-            return getVideoInfo;
+            return videoInfo;
         }
 
         private string GetESPNInfo(string mediaId)
@@ -220,7 +220,7 @@ namespace MovieFinder.ExtendedSolutions
             string mediaId = GetSwfVarValue("mediaid", pageContent);
             string conn = GetSwfVarValue("conn", pageContent);
             string fmtStreamMap = GetSwfVarValue("fmt_stream_map", pageContent);
-            string dlUrl = null;
+            string infoTitle = null;
 
             // The address id is used only when the page offered no format map, stream map,
             // connection or id.
@@ -240,11 +240,11 @@ namespace MovieFinder.ExtendedSolutions
                     {
                         token = GetInfoVarValue("token", videoInfo, true);
                     }
-                    dlUrl = GetInfoVarValue("title", videoInfo, false);
-                    if (!String.IsNullOrEmpty(dlUrl))
+                    infoTitle = GetInfoVarValue("title", videoInfo, false);
+                    if (!String.IsNullOrEmpty(infoTitle))
                     {
-                        dlUrl = dlUrl.Replace("+", " ");
-                        dlUrl = Uri.UnescapeDataString(dlUrl);
+                        infoTitle = infoTitle.Replace("+", " ");
+                        infoTitle = Uri.UnescapeDataString(infoTitle);
                     }
                 }
             }
@@ -254,12 +254,12 @@ namespace MovieFinder.ExtendedSolutions
                 //Fallback: ESPN
                 if (!String.IsNullOrEmpty(partnerId) && !String.IsNullOrEmpty(mediaId) && partnerId == "2")
                 {
-                    string escpnInfo = GetESPNInfo(mediaId);
-                    Regex escpnRegex = new Regex(@"<asseturl.+?><!\[CDATA\[(.+?)\]\]></asseturl> ");
-                    Match escpnMatch = escpnRegex.Match(escpnInfo);
-                    if (escpnMatch.Success)
+                    string espnInfo = GetESPNInfo(mediaId);
+                    Regex espnRegex = new Regex(@"<asseturl.+?><!\[CDATA\[(.+?)\]\]></asseturl> ");
+                    Match espnMatch = espnRegex.Match(espnInfo);
+                    if (espnMatch.Success)
                     {
-                        string filename = escpnMatch.Groups[1].Value;
+                        string filename = espnMatch.Groups[1].Value;
                         if (!String.IsNullOrEmpty(filename))
                         {
                             movieUrl = "http://seavideo-ak.espn.go.com/motion/" + filename;
@@ -368,9 +368,9 @@ namespace MovieFinder.ExtendedSolutions
                 movie.Name = ExtendedFinder.GetRegExResult("<meta name=\"title\" content=\"(.*?)\">", pageContent, true);
                 if (String.IsNullOrEmpty(movie.Name))
                 {
-                    if (!String.IsNullOrEmpty(dlUrl))
+                    if (!String.IsNullOrEmpty(infoTitle))
                     {
-                        movie.Name = dlUrl;
+                        movie.Name = infoTitle;
                     }
                     else
                     {
