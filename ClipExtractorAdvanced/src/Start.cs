@@ -527,7 +527,7 @@ namespace ClipExtractorAdvanced
 
         private void SetFilePathInTextBox(string path)
         {
-            textBoxFolder.Text = path; ;
+            textBoxFolder.Text = path;
             this.currentPath = textBoxFolder.Text;
         }
         #endregion Methods

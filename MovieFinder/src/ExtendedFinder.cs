@@ -88,8 +88,7 @@ namespace MovieFinder
 
                 string pageContent = GetPageContent(url, solution);
 
-                Movie movie = new Movie();
-                movie = FindMovie(url, pageContent, solution);
+                Movie movie = FindMovie(url, pageContent, solution);
 
                 // Redirects call FindByUrl again from inside GetWithinSolution. The inner call
                 // raises the event and sets the flag, so the outer call stops here, before the
@@ -207,8 +206,7 @@ namespace MovieFinder
                 // YouTube address is read from the URL itself, then parsed with the YouTube
                 // recipe's plain patterns, not the YouTube extended parser.
                 case (int)SolutionsManager.SourceSites.YoutubeFromMetacafe:
-                    ExtendedSolutions.YoutubeFromMetacafeSolution youtubeFromMetacafe = new ExtendedSolutions.YoutubeFromMetacafeSolution();
-                    String youTubeUrl = youtubeFromMetacafe.GetYouTubeUrl(url);
+                    String youTubeUrl = new ExtendedSolutions.YoutubeFromMetacafeSolution().GetYouTubeUrl(url);
                         if (youTubeUrl != null && youTubeUrl != "")
                         {
                             SiteSolution youtubeSolution = SolutionsManager.GetSolution(SolutionsManager.SourceSites.YouTube);
@@ -217,8 +215,7 @@ namespace MovieFinder
                         else
                             return null;
                 case (int)SolutionsManager.SourceSites.Dalymotion:
-                    ExtendedSolutions.DailyMotionSolution dailyMotion = new ExtendedSolutions.DailyMotionSolution();
-                    return dailyMotion.GetMovie(url, pageContent);
+                    return new ExtendedSolutions.DailyMotionSolution().GetMovie(url, pageContent);
                 default:
                     throw new Exception(String.Format("Solution {0} doesn't support extended solution", currentSolution.SolutionName));
             }

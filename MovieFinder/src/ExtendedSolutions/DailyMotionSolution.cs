@@ -48,7 +48,7 @@ namespace MovieFinder.ExtendedSolutions
                     httpRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 6.0; GTB6.4; SLCC1; .NET CLR 2.0.50727; Media Center PC 5.0; InfoPath.2; .NET CLR 3.5.21022; .NET CLR 3.5.30729; .NET CLR 3.0.30618)";
                     httpRequest.Accept = "*/*";
 
-                    HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse();
+                    WebResponse httpResponse = httpRequest.GetResponse();
 
                     XmlDocument doc = new XmlDocument();
                     using (StreamReader reader = new StreamReader(httpResponse.GetResponseStream()))

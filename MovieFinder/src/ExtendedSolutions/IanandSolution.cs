@@ -13,9 +13,7 @@ namespace MovieFinder.ExtendedSolutions
     {
         public Movie GetMovie(string url, string pageContent, bool hdIfPossible)
         {
-            Movie ret = new Movie();
-
-            ret = GenerateMovie(pageContent, hdIfPossible);
+            Movie ret = GenerateMovie(pageContent, hdIfPossible);
 
             // Without an address the result is null; only then do name and description fall back
             // to "Unknown".

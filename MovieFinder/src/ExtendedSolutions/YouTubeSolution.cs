@@ -20,7 +20,7 @@ namespace MovieFinder.ExtendedSolutions
                 // Success is judged only by getting a response, and the body is never read.
                 HttpWebRequest initRequest = (HttpWebRequest)WebRequest.Create(YouTubeTools.GetQueryUrl(ytMovie) + "&fmt=" + format);
                 initRequest.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
-                HttpWebResponse res = (HttpWebResponse)initRequest.GetResponse();
+                WebResponse res = initRequest.GetResponse();
                 res.Close();
 
                 return true;
