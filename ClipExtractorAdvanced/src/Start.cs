@@ -500,14 +500,14 @@ namespace ClipExtractorAdvanced
         {
             this.comboBoxResolution.Items.Clear();
             Format format = GetSelectedFormat();
-            // Id 5 gets its own list, and Ids 6 and 7 get only the first entry. Every other format
+            // 3GP gets its own list, and MP3 and FLV get only the first entry. Every other format
             // gets the full list with the first item selected.
-            if (format.Id == 5)
+            if (format.Id == FormatCollection.ThreeGpId)
             {
                 this.comboBoxResolution.Items.AddRange(ResolutionCollection.Instance3gp.ToArray());
                 this.comboBoxResolution.SelectedIndex = 0;
             }
-            else if (format.Id != 6 && format.Id != 7)
+            else if (format.Id != FormatCollection.Mp3Id && format.Id != FormatCollection.FlvId)
             {
                 this.comboBoxResolution.Items.AddRange(ResolutionCollection.Instance.ToArray());
                 this.comboBoxResolution.SelectedIndex = 0;
